@@ -38,9 +38,9 @@ namespace Microsoft.Office.Interop.Word
 
     public class Documents
     {
-        public Document Open(ref object fileName, ref object format, ref object readOnly, ref object addToRecentFiles,
+        public Document Open(ref object fileName, ref object fileFormat, ref object readOnly, ref object addToRecentFiles,
             ref object passwordDocument, ref object passwordTemplate, ref object revert, ref object writePasswordDocument,
-            ref object writePasswordTemplate, ref object fileFormat, ref object encoding, ref object visible,
+            ref object writePasswordTemplate, ref object format, ref object encoding, ref object visible,
             ref object openAndRepair, ref object documentDirection, ref object noEncodingDialog, ref object xmlTransform)
         {
             var document = new Document();
@@ -225,7 +225,7 @@ namespace Microsoft.Office.Interop.Word
             return shape;
         }
 
-        public IEnumerator GetEnumerator() => _shapes.ToList().GetEnumerator();
+        public IEnumerator GetEnumerator() => _shapes.GetEnumerator();
     }
 
     public class InlineShape
