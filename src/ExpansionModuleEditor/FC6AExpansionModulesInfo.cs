@@ -43,7 +43,7 @@ namespace ExpansionModuleEditor
 
         public static bool IsCPUModule(string moduleType) => XMLModuleListProvider.Instance.GetModuleCPUInfo(moduleType) != null;
 
-        public static bool IsExpansionBoosterModule(string moduleType) => (XMLModuleListProvider.Instance.GetModuleInfo(moduleType) as ExpansionModuleInfo)?.Booster == true;
+        public static bool IsExpansionBoosterModule(string moduleType) => XMLModuleListProvider.Instance.GetExpansionModuleInfo(moduleType)?.Booster == true;
 
         public static EnumAnalogModuleType GetExpansionModuleTypeForAnalogModule(string moduleType)
         {
@@ -68,9 +68,9 @@ namespace ExpansionModuleEditor
 
     public static class FC6AAnalogIOModule
     {
-        public static int GetNoOfInputChannelsForCurrentModule(string moduleType) => (XMLModuleListProvider.Instance.GetModuleInfo(moduleType) as ExpansionModuleInfo)?.Inputs ?? 0;
+        public static int GetNoOfInputChannelsForCurrentModule(string moduleType) => XMLModuleListProvider.Instance.GetExpansionModuleInfo(moduleType)?.Inputs ?? 0;
 
-        public static int GetNoOfOutputChannelsForCurrentModule(string moduleType) => (XMLModuleListProvider.Instance.GetModuleInfo(moduleType) as ExpansionModuleInfo)?.Outputs ?? 0;
+        public static int GetNoOfOutputChannelsForCurrentModule(string moduleType) => XMLModuleListProvider.Instance.GetExpansionModuleInfo(moduleType)?.Outputs ?? 0;
     }
 
     public static class ExpansionModuleEditorForm

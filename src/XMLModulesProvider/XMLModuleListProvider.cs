@@ -26,8 +26,11 @@ namespace XMLModulesProvider
         /// <summary>The CPU named <paramref name="cpuName"/>, null for an unknown name.</summary>
         public ModuleCPUInfo? GetModuleCPUInfo(string cpuName) => _list.CPUs.FirstOrDefault(cpu => cpu.Name == cpuName);
 
+        /// <summary>The expansion module of that model, null for an unknown one or a CPU.</summary>
+        public ExpansionModuleInfo? GetExpansionModuleInfo(string name) => _list.Modules.FirstOrDefault(module => module.Name == name);
+
         /// <summary>The CPU or expansion module of that model, null for an unknown one.</summary>
-        public ModuleInfo? GetModuleInfo(string name) => (ModuleInfo?)GetModuleCPUInfo(name) ?? _list.Modules.FirstOrDefault(module => module.Name == name);
+        public ModuleInfo? GetModuleInfo(string name) => (ModuleInfo?)GetModuleCPUInfo(name) ?? GetExpansionModuleInfo(name);
     }
 
     [XmlRoot("ModuleList")]
