@@ -66,9 +66,7 @@ namespace SX8RPrinter.Data
                 {
                     string strModuleNameType;
 
-                    // The cartridge name, model and type are filled by reference. They are not
-                    // reset on each pass, so a module with no cartridge may keep the previous
-                    // module's value.
+                    // The cartridge name, model and type are filled by reference.
                     ExpansionModuleEditorForm.GetModuleCartridgeName(expansionModules[sysmoduleindex],
                         (FC6AExpansionModulesInfo)moduleInfo,
                         EMConstants.ConfPanelLineCPU,

@@ -89,16 +89,12 @@ namespace ExpansionModuleEditor
         }
 
         /// <summary>
-        /// Fills the name, model and type of the module's cartridge; leaves them as they are where
-        /// the module has none.
+        /// Fills the name, model and type of the given module's own cartridge; empty where the
+        /// module has none.
         /// </summary>
         public static void GetModuleCartridgeName(FC6AExpansionModule module, FC6AExpansionModulesInfo modulesInfo, int line, int index,
             ref string cartridgeName, ref string cartridgeModel, ref string cartridgeType)
         {
-            if (string.IsNullOrEmpty(module.CartridgeModel))
-            {
-                return;
-            }
             cartridgeName = module.CartridgeName;
             cartridgeModel = module.CartridgeModel;
             cartridgeType = module.CartridgeType;
