@@ -55,8 +55,10 @@ namespace SX8RPrinter
                     case MessageBoxIcon.Information:
                         g.DrawIcon(SystemIcons.Information, 0, 0);
                         break;
-                    // Any other icon value leaves the picture box empty.
+                    // Any other icon value leaves the picture box empty and releases the unused bitmap.
                     default:
+                        g.Dispose();
+                        b.Dispose();
                         return;
                 }
             }

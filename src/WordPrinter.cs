@@ -82,8 +82,9 @@ namespace SX8RPrinter
             int pos = pageFrame.IndexOf("</body>");
 
             // Skips past the first "?>" so a leading XML declaration in the transformed output is
-            // not placed inside the body.
-            int start = html.IndexOf("?>") + 2;
+            // not placed inside the body; with none (no section set) nothing is skipped.
+            int start = html.IndexOf("?>");
+            start = start < 0 ? 0 : start + 2;
             int count = html.Length - start;
             html = pageFrame.Insert(pos, html.Substring(start, count));
 
@@ -197,9 +198,9 @@ namespace SX8RPrinter
                     return false;
                 }
 
-                // Version is read late-bound as text; for example "16.0" parses to 16 and passes,
-                // while "15.0" gives 15 and is refused.
-                if (!double.TryParse(wordApp.GetType().InvokeMember("Version", BindingFlags.GetProperty, null, wordApp, null)?.ToString(), out var version))
+                // Version is read late-bound as text and parsed with the invariant culture, so in any
+                // locale "16.0" parses to 16 and passes, while "15.0" gives 15 and is refused.
+                if (!double.TryParse(wordApp.GetType().InvokeMember("Version", BindingFlags.GetProperty, null, wordApp, null)?.ToString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var version))
                 {
                     MessageBox.Show(XMLResourceManager.Default.GetMLString("SAVE_WORD_DOCUMENT_ERROR_0"), XMLResourceManager.Default.GetMLString("IDS_SX8R_MESSAGEBOX_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return false;
@@ -377,8 +378,11 @@ namespace SX8RPrinter
                 // export.
                 if (oDoc != null)
                 {
+                    // Changes are not saved here, only by SaveAs above; a save prompt in the hidden
+                    // Word would wait for ever.
+                    object saveChanges = Microsoft.Office.Interop.Word.WdSaveOptions.wdDoNotSaveChanges;
                     object missingValue = Missing.Value;
-                    oDoc.Close(ref missingValue, ref missingValue, ref missingValue);
+                    oDoc.Close(ref saveChanges, ref missingValue, ref missingValue);
                 }
 
                 if (oWord != null)

@@ -25,6 +25,8 @@ namespace Microsoft.Office.Interop.Word
 
     public enum WdSaveFormat { wdFormatDocumentDefault = 16 }
 
+    public enum WdSaveOptions { wdDoNotSaveChanges = 0 }
+
     public class Application
     {
         public Documents Documents { get; } = new Documents();
