@@ -93,9 +93,9 @@ namespace SX8RPrinter.Data
                         Model = strModuleNameType
                     });
 
-                    // A type value of 255 means "not an analog module". Only analog modules add a
-                    // settings block, and they use the same slot number as their printed row.
-                    if ((int)FC6AExpansionModulesInfo.GetExpansionModuleTypeForAnalogModule(expansionModules[sysmoduleindex].FC6AExpansionModuleType) != 255)
+                    // Only analog modules add a settings block, and they use the same slot number
+                    // as their printed row.
+                    if (FC6AExpansionModulesInfo.GetExpansionModuleTypeForAnalogModule(expansionModules[sysmoduleindex].FC6AExpansionModuleType) != EnumAnalogModuleType.NotAnalog)
                     {
                         this.AnalogIOModuleSettings.Add(new PrintAnalogIOModuleSetting(slotNo,
                                                                                        expansionModules[sysmoduleindex].FC6AExpansionModuleType,
@@ -221,7 +221,7 @@ namespace SX8RPrinter.Data
             }
 
             // Two device addresses are reserved per channel. In the table keys, the even entries
-            // are data and the odd entries are status, which lines 589 and 590 depend on.
+            // are data and the odd entries are status, which the Data and Status lines below rely on.
             FC6AAnalogModuleConfigurationDialog.GetOccupiedDeviceAddress(strInputChannels.Count * 2, strInputChannels.Count, ref tbl, false, DeviceFunctions.ConvertStringIntoAllocationNumberFormat("D" + BitConverter.ToInt32(sDeviceSetting, 0)));
 
             string[] keys_tbl = tbl.Keys.ToArray();
