@@ -142,7 +142,7 @@ namespace SX8RPrinter.Data
 
         public const int ThermistorIndex = 70;
 
-        #region 6Item
+        #region Heading and column labels
         public string Module { get; set; } = string.Empty;
 
         public string ChannelLabel { get; set; } = XMLResourceManager.Default.GetMLString("CHANNEL_0");
@@ -183,27 +183,27 @@ namespace SX8RPrinter.Data
 
             this.Module = string.Format(XMLResourceManager.Default.GetMLString("ANALOG_MODULE_SLOT_0"), slot, moduleType);
 
-            var strInputChannels = new List<string>();
+            var strChannels = new List<string>();
 
             for (int channels = 0; channels < FC6AAnalogIOModule.GetNoOfInputChannelsForCurrentModule(moduleType); channels++)
             {
-                strInputChannels.Add(string.Format("AI{0}", channels));
+                strChannels.Add(string.Format("AI{0}", channels));
             }
 
             for (int channels = 0; channels < FC6AAnalogIOModule.GetNoOfOutputChannelsForCurrentModule(moduleType); channels++)
             {
-                strInputChannels.Add(string.Format("AQ{0}", channels));
+                strChannels.Add(string.Format("AQ{0}", channels));
             }
 
             // get the device address for the analog channel data address and status
             var tbl = new Dictionary<string, string>();
             byte[] sDeviceSetting;
 
-            var pTempI = XMLModuleListProvider.Instance.GetModuleCPUInfo(InternalSettings.Instance.CurrentCPUName);
+            var cpuInfo = XMLModuleListProvider.Instance.GetModuleCPUInfo(InternalSettings.Instance.CurrentCPUName);
             // The device address is 4 bytes at offset 120 when the CPU reports an expansion
             // interface. Otherwise it is 2 bytes at offset 118, padded with zeros, and both are
             // read little-endian as a D address number.
-            if (pTempI?.SupportsModule?.ExpansionInterface == true)
+            if (cpuInfo?.SupportsModule?.ExpansionInterface == true)
             {
                 sDeviceSetting = new byte[]{
                     settings[120],
@@ -222,20 +222,20 @@ namespace SX8RPrinter.Data
 
             // Two device addresses are reserved per channel. In the table keys, the even entries
             // are data and the odd entries are status, which the Data and Status lines below rely on.
-            FC6AAnalogModuleConfigurationDialog.GetOccupiedDeviceAddress(strInputChannels.Count * 2, strInputChannels.Count, ref tbl, false, DeviceFunctions.ConvertStringIntoAllocationNumberFormat("D" + BitConverter.ToInt32(sDeviceSetting, 0)));
+            FC6AAnalogModuleConfigurationDialog.GetOccupiedDeviceAddress(strChannels.Count * 2, strChannels.Count, ref tbl, false, DeviceFunctions.ConvertStringIntoAllocationNumberFormat("D" + BitConverter.ToInt32(sDeviceSetting, 0)));
 
             string[] keys_tbl = tbl.Keys.ToArray();
 
-            for (int channels = 0; channels < strInputChannels.Count; channels++)
+            for (int channels = 0; channels < strChannels.Count; channels++)
             {
                 var newChannel = new PrintChannel();
 
                 // The sampling selection is 0 when the channel byte is 0x40 or 0, and 1 for any
                 // other value.
-                int signalFilter = (settings[CHSettingsIndex + channels * 2] != 0x40) ? 1 : 0;
+                int samplingSelection = (settings[CHSettingsIndex + channels * 2] != 0x40) ? 1 : 0;
                 if (settings[CHSettingsIndex + channels * 2] == 0)
                 {
-                    signalFilter = 0;
+                    samplingSelection = 0;
                 }
 
                 //Input signal type
@@ -321,7 +321,7 @@ namespace SX8RPrinter.Data
                     T0Label = BLabel = R0Label = string.Empty;
                 }
 
-                newChannel.Channel = strInputChannels[channels];
+                newChannel.Channel = strChannels[channels];
 
                 if (strSignalType == XMLResourceManager.Default.GetMLString("SIGNAL_TYPE_ITEM_17")) //Not In Use
                 {
@@ -337,7 +337,7 @@ namespace SX8RPrinter.Data
 
 
                     if (!newChannel.Channel.StartsWith("AQ"))
-                        newChannel.SamplingTime = FC6AAnalogModuleConfigurationDialog.GetInputSamplingSelectionValue(strModuleName, signalFilter, FC6AAnalogModuleConfigurationDialog.GetSamplingTimeItems(strModuleName, strSignalType), strSignalType);
+                        newChannel.SamplingTime = FC6AAnalogModuleConfigurationDialog.GetInputSamplingSelectionValue(strModuleName, samplingSelection, FC6AAnalogModuleConfigurationDialog.GetSamplingTimeItems(strModuleName, strSignalType), strSignalType);
 
                     newChannel.SignalType = strSignalType;
 
