@@ -273,19 +273,17 @@ namespace SX8RPrinter.Data
                 // The safety relay option is hidden only when the settings also implement
                 // IFAS_base and no safety relay module is found. If the cast fails, the row stays
                 // visible.
-                var basebase = basicSettings as IFAS_base;
-                if ((basebase != null) && (!basebase.FindSafetyRelayModuleOnExpansionModuleSettings()))
+                var baseSettings = basicSettings as IFAS_base;
+                if ((baseSettings != null) && (!baseSettings.FindSafetyRelayModuleOnExpansionModuleSettings()))
                 {
                     this.CommunicationTimeoutSafetyRelayOffLabel = string.Empty;
                 }
             }
 
-            // The out values are named after log intervals, yet they fill the analog input and
-            // output status check boxes in that order.
-            bool trendLogInterval_highspeed, eventLogInterval_longer;
-            basicSettings.GetAnalogModuleStatusOption(out trendLogInterval_highspeed, out eventLogInterval_longer);
-            this.IncludeStatusAnalogInput = trendLogInterval_highspeed ? "☑" : "☐";
-            this.IncludeStatusAnalogOutput = eventLogInterval_longer ? "☑" : "☐";
+            bool includeStatusAnalogInput, includeStatusAnalogOutput;
+            basicSettings.GetAnalogModuleStatusOption(out includeStatusAnalogInput, out includeStatusAnalogOutput);
+            this.IncludeStatusAnalogInput = includeStatusAnalogInput ? "☑" : "☐";
+            this.IncludeStatusAnalogOutput = includeStatusAnalogOutput ? "☑" : "☐";
         }
 
 
