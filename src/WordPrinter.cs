@@ -242,11 +242,11 @@ namespace SX8RPrinter
                 System.Windows.Forms.SaveFileDialog sfd = new System.Windows.Forms.SaveFileDialog();
                 sfd.Filter = XMLResourceManager.Default.GetMLString("Save_WORD_DOCUMENT_0");
                 sfd.FileName = projectName + ".docx";
-                using (System.Windows.Forms.SaveFileDialog sfdOk = sfd)
+                using (sfd)
                 {
                     // Cancelling returns before Word is started, so the finally block has nothing
                     // to close.
-                    if (sfdOk.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+                    if (sfd.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                     {
                         return;
                     }
@@ -346,7 +346,7 @@ namespace SX8RPrinter
 
                     // wdFormatDocumentDefault saves as .docx, matching the suggested file name.
                     object wordFormate = Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatDocumentDefault;
-                    object fileNameDoc = sfdOk.FileName;
+                    object fileNameDoc = sfd.FileName;
                     // A failed save is reported and logged here; Close and Quit in the outer
                     // finally still run.
                     try
